@@ -19,6 +19,12 @@ namespace ScenarioParser
         private const string _processAddKey = "[" + _symbolSingleQuote + "Process" + _symbolSingleQuote + "].add ";
         private const string _executeKey = ".execute";
 
+        static CanvasScriptParser()
+        {
+            // On .NET, the ANSI code pages (1252, 932...) need the code-page provider.
+            Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
+        }
+
         internal static bool IsCustom(string rubyPath)
         {
             var adcPath = Path.Combine(Path.GetDirectoryName(rubyPath), Path.GetFileNameWithoutExtension(rubyPath) + ".adc");
@@ -69,7 +75,7 @@ namespace ScenarioParser
             return Regex.Match(firstLine, reEncodeUTF8, RegexOptions.IgnoreCase).Success;
         }
 
-        public static Error.ErrorType ParseRuby(string rubyPath, Parser componentParser, out List<CanvasComponentInstance> canvasComponentInstances)
+        public static Error.ErrorType ParseRuby(string rubyPath, ComponentsParser.Parser componentParser, out List<CanvasComponentInstance> canvasComponentInstances)
         {
             canvasComponentInstances = new List<CanvasComponentInstance>();
 
@@ -326,7 +332,7 @@ namespace ScenarioParser
             return Error.ErrorType.Success;
         }
 
-        private static bool IsCheckerSettings(string component, string key, Parser componentParser)
+        private static bool IsCheckerSettings(string component, string key, ComponentsParser.Parser componentParser)
         {
             if (component != "enfchecker") 
             { 
@@ -335,7 +341,7 @@ namespace ScenarioParser
             return !componentParser.IsParameterExists(component, key);
         }
 
-        public static bool CompleteFromComponentJson(Parser componentParser, ref List<CanvasComponentInstance> canvasComponentInstances)
+        public static bool CompleteFromComponentJson(ComponentsParser.Parser componentParser, ref List<CanvasComponentInstance> canvasComponentInstances)
         {
             if (componentParser == null || !componentParser.IsLoaded)
             {

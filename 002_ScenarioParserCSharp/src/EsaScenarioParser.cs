@@ -23,7 +23,7 @@ namespace ScenarioParser
 
 		private IDefinition ScenarioDefinition { get; set; }
 
-		public Error.ErrorType ConvertToComponentInstance(string fileLocationBaseDir, string selectedParameterSetId, Parser componentParser, out List<ComponentInstance> componentInstances)
+		public Error.ErrorType ConvertToComponentInstance(string fileLocationBaseDir, string selectedParameterSetId, ComponentsParser.Parser componentParser, out List<ComponentInstance> componentInstances)
 		{
 			componentInstances = null;
 			var parsed = Parse();

@@ -68,7 +68,7 @@ namespace ScenarioParser
             return scenarioParameterSetList;
         }
 
-        public override Error.ErrorType GetComponentInstances(Parser componentParser, CultureInfo culture, string fileLocationBaseDir, string selectedParameterSetId, out List<ComponentInstance> componentInstances)
+        public override Error.ErrorType GetComponentInstances(ComponentsParser.Parser componentParser, CultureInfo culture, string fileLocationBaseDir, string selectedParameterSetId, out List<ComponentInstance> componentInstances)
         {
             componentInstances = new List<ComponentInstance>();
 

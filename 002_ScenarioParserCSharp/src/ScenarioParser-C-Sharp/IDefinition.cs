@@ -22,7 +22,7 @@ namespace ScenarioParser
             return new List<ScenarioParameterSet>();
         }
 
-        public abstract Error.ErrorType GetComponentInstances(Parser componentParser, CultureInfo culture, string fileLocationBaseDir,
+        public abstract Error.ErrorType GetComponentInstances(ComponentsParser.Parser componentParser, CultureInfo culture, string fileLocationBaseDir,
             string selectedParameterSetId, out List<ComponentInstance> componentInstances);
 
         public abstract string GetInternalFilePath(string uidRef);
@@ -57,9 +57,40 @@ namespace ScenarioParser
             return value != null;
         }
 
-        protected static bool IsValidComponent(string component, Parser componentParser)
+        protected static bool IsValidComponent(string component, ComponentsParser.Parser componentParser)
         {
             return componentParser.GetSectionName(component, out _);
         }
+    }
+
+    /// <summary>
+    /// What EsaScenarioParser reads from a scenario definition.
+    /// </summary>
+    interface IDefinition
+    {
+        bool IsEmpty { get; }
+        List<string> InputMediaTypes { get; }
+        List<string> OutputMediaTypes { get; }
+        string GetDisplayName(string cultureName);
+        List<ScenarioParameterSet> GetParameterSetList(string cultureName);
+        Error.ErrorType GetComponentInstances(ComponentsParser.Parser componentParser, CultureInfo culture, string fileLocationBaseDir,
+            string selectedParameterSetId, out List<ComponentInstance> componentInstances);
+    }
+
+    /// <summary>
+    /// What EsaScenarioEditor reads and edits in a scenario definition.
+    /// </summary>
+    interface IEditableDefinition
+    {
+        bool IsEmpty { get; }
+        string GetDisplayName(string cultureName);
+        List<ScenarioParameterSet> GetParameterSetList(string cultureName);
+        bool UpdateScenarioDisplayName(string locale, string name);
+        bool UpdateScenarioParameterSetName(string parameterSetId, string locale, string name);
+        string CopyScenarioParameterSet(string srcParameterSetId);
+        string AddInternalFileInfo(string fileName, string entryDirPath);
+        bool UpdateComponentInstanceParameterValue(string paramSetId, string componentName, string parameterKey, string value);
+        bool UpdateComponentInstanceParameterValueEx(string paramSetId, string componentName, string parameterKey, string valueType, (string, string)[] values);
+        string ToJson();
     }
 }

@@ -192,7 +192,7 @@ namespace ScenarioParser
 
             if (string.IsNullOrEmpty(scenarioFilePath))
             {
-                return (int)Error.ErrorType.PathNotSet;
+                return (int)Error.ErrorType.InvalidArgument;
             }
 
             if (IsRubyScenario(scenarioFilePath))
@@ -250,7 +250,7 @@ namespace ScenarioParser
 
                 List<CanvasComponentInstance> canvasComponentInstances;
                 Error.ErrorType error = CanvasScriptParser.ParseRuby(rubyPath, this.ComponentParser, out canvasComponentInstances);
-                if (error == Error.ErrorType.NoError)
+                if (error == Error.ErrorType.Success)
                 {
                     if (!CanvasScriptParser.CompleteFromComponentJson(ComponentParser, ref canvasComponentInstances))
                     {

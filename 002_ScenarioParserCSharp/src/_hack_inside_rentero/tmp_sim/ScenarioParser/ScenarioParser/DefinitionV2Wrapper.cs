@@ -314,7 +314,7 @@ namespace ScenarioParser
             throw new NotSupportedException();
         }
 
-        public override bool UpdateComponentInstanceParameterValueEx(string paramSetId, string componentName, string parameterKey, string valueType, (string uidType, string uidRef)[] values)
+        public override bool UpdateComponentInstanceParameterValueEx(string paramSetId, string componentName, string parameterKey, string valueType, (string, string)[] values)
         {
             throw new NotSupportedException();
         }
