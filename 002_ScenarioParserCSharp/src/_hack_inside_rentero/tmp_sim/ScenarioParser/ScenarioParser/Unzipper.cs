@@ -42,7 +42,7 @@ namespace ScenarioParser
                             return false;
                         }
                         // 解凍したファイルは、ファイル格納位置かつファイル名がインプットマッパツールで指定されたものに変更する
-                        var dstPath = Path.Combine(fileLocationDir, Path.GetFileName(file));
+                        var dstPath = Path.Combine(fileLocationDir, Path.GetFileName(file.Replace(@"\", "/")));
                         entry.ExtractToFile(dstPath);
                     }
                 }
