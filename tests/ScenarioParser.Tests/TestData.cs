@@ -34,7 +34,7 @@ namespace ScenarioParser.Tests
         /// <summary>An .esa holding scenarioJson as scenario.json (none when null) and ext/rules/rule.txt.</summary>
         public static string Esa(string dir, string scenarioJson)
         {
-            var esaPath = System.IO.Path.Combine(dir, "scenario.esa");
+            var esaPath = System.IO.Path.Combine(dir, Guid.NewGuid() + ".esa");
             using (var archive = ZipFile.Open(esaPath, ZipArchiveMode.Create))
             {
                 if (scenarioJson != null)
