@@ -6,14 +6,18 @@ namespace ScenarioParser.Tests
 {
     public class ProgramTests
     {
-        static string ExpectedScript(string tolerance, string rules, bool withSet1Extras) =>
+        // What every converted script here starts with: converter's output goes into checker.
+        const string ScriptStart =
             "require 'canvas'\n" +
             "CANVAS::Session.open do |session|\n" +
             "config = session.parse_config(ARGV[0])\n" +
             "session.shared_workdir = config['shared_workdir']\n" +
             "component0 = session.create_component('converter')\n" +
             "component1 = session.create_component('checker')\n" +
-            "component0['input'] = config['inputfile']\n" +
+            "component0['input'] = config['inputfile']\n";
+
+        static string ExpectedScript(string tolerance, string rules, bool withSet1Extras) =>
+            ScriptStart +
             "component0['tolerance'] = '" + tolerance + "'\n" +
             (withSet1Extras
                 ? "component0['locked'] = 'yes'\n" +
@@ -99,13 +103,7 @@ namespace ScenarioParser.Tests
             var esa = TestData.Esa(dir, File.ReadAllText(json));
             Assert.Equal(0, ConvertToRuby(esa, Path.Combine(dir, "back.rb"), dir));
             Assert.Equal(
-                "require 'canvas'\n" +
-                "CANVAS::Session.open do |session|\n" +
-                "config = session.parse_config(ARGV[0])\n" +
-                "session.shared_workdir = config['shared_workdir']\n" +
-                "component0 = session.create_component('converter')\n" +
-                "component1 = session.create_component('checker')\n" +
-                "component0['input'] = config['inputfile']\n" +
+                ScriptStart +
                 "component0['tolerance'] = '0.01'\n" +
                 "component0['Process'].add 'Heal', {'gap' => '0.5'}\n" +
                 "component0.execute\n" +
