@@ -106,7 +106,7 @@ namespace ScenarioParser
             
             CanvasSubComponentInstance inputCustomParameters = null;
 
-            var lines = File.ReadAllLines(rubyPath, Encoding.GetEncoding(Thread.CurrentThread.CurrentCulture.TextInfo.ANSICodePage));
+            var lines = File.ReadAllLines(rubyPath, IsIncludeEncodingUtf8(rubyPath) ? Encoding.UTF8 : Encoding.GetEncoding(Thread.CurrentThread.CurrentCulture.TextInfo.ANSICodePage));
             for (int i = 0; i < lines.Length; i++)
             {
                 var trimedLine = lines[i].TrimStart(new char[] { });

@@ -67,6 +67,8 @@ namespace ScenarioParser.Tests
             Assert.Equal(0, ConvertToRuby(esa, Path.Combine(dir, "first.rb"), files));
             Assert.Equal(ExpectedScript("0.01", Path.Combine(files, "Brules"), true), File.ReadAllText(Path.Combine(dir, "first.rb")));
             Assert.Equal("no gaps", File.ReadAllText(Path.Combine(files, "Brules", "rule.txt")));
+            // Again into the same folder: the files are written over.
+            Assert.Equal(0, ConvertToRuby(esa, Path.Combine(dir, "first.rb"), files));
 
             var files2 = Path.Combine(dir, "files2");
             Assert.Equal(0, ConvertToRuby(esa, Path.Combine(dir, "second.rb"), files2, "--scenarioParameterSetId", TestData.Set2, "--needMagicCommentEncodingUtf8", "1"));
@@ -113,6 +115,11 @@ namespace ScenarioParser.Tests
                 "component1.copy_result_to(config['outputdir'])\n" +
                 "end", File.ReadAllText(Path.Combine(dir, "back.rb")));
 
+            // A script declared UTF-8 is read as UTF-8.
+            var declared = TestData.Ruby(TestData.NewDir(), "# -*- encoding: UTF-8 -*-\n" + TestData.RubyText.Replace("'strict'", "'厳密'"));
+            Assert.Equal(0, ConvertToEsa(declared, Path.Combine(dir, "declared.json")));
+            Assert.Contains("\"value\":\"厳密\"", File.ReadAllText(Path.Combine(dir, "declared.json")));
+
             // Job 4: ConvertToEsa on an .esa writes its scenario.json.
             Assert.Equal(0, ConvertToEsa(esa, Path.Combine(dir, "again.json")));
             Assert.Equal(File.ReadAllText(json), File.ReadAllText(Path.Combine(dir, "again.json")));
@@ -128,6 +135,11 @@ namespace ScenarioParser.Tests
             File.WriteAllText(Path.ChangeExtension(ruby, ".adc"), "[Scenario]\nRBLastWriteTime=2001/01/01-00:00:00\n");
             Assert.Equal(1, ConvertToEsa(ruby, Path.Combine(dir, "stale.json")));
             Assert.Equal("", File.ReadAllText(Path.Combine(dir, "stale.json")));
+
+            // An .adc value is read whole, however long.
+            var longValue = new string('x', 40) + "/sample.rb";
+            File.WriteAllText(Path.Combine(dir, "long.adc"), "[Scenario]\nPath = " + longValue + "\n");
+            Assert.Equal(longValue, IniFile.GetValue(Path.Combine(dir, "long.adc"), "Scenario", "Path"));
         }
 
         [Fact]

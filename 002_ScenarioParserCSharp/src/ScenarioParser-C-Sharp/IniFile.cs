@@ -19,7 +19,11 @@ namespace ScenarioParser
         public static string GetValue(string iniFilePath, string section, string key)
         {
             var temp = new StringBuilder(32);
-            GetPrivateProfileString(section, key, "", temp, System.Convert.ToUInt32(temp.Capacity), iniFilePath);
+            // A value too long for the buffer comes back cut to nSize - 1: read it again with a larger one.
+            while (GetPrivateProfileString(section, key, "", temp, System.Convert.ToUInt32(temp.Capacity), iniFilePath) == temp.Capacity - 1)
+            {
+                temp.Capacity *= 2;
+            }
             return temp.ToString();
         }
 

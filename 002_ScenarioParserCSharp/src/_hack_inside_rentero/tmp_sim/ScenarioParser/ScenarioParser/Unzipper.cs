@@ -43,7 +43,7 @@ namespace ScenarioParser
                         }
                         // 解凍したファイルは、ファイル格納位置かつファイル名がインプットマッパツールで指定されたものに変更する
                         var dstPath = Path.Combine(fileLocationDir, Path.GetFileName(file.Replace(@"\", "/")));
-                        entry.ExtractToFile(dstPath);
+                        entry.ExtractToFile(dstPath, true);
                     }
                 }
             }
