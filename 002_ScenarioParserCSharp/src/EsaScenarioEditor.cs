@@ -39,7 +39,9 @@ namespace ScenarioParser
 			GeneratedUuidVersion = generatedUuidVersion;
 
 			// UUID v5 で設定される namespace id が "en" なパラメータセットのIdであれば、それを指定する
+			// (該当しなければ、前に開いたエディタの namespace id を引き継がないように既定値に戻す)
 			IList<ScenarioParameterSet> parameterSetList;
+			NamespaceForCreatingGuid = Guid.Empty;
 			if (GeneratedUuidVersion == UuidVersion.Version5 && GetScenarioParameterSetList("en", out parameterSetList) == 0 && parameterSetList.Count > 0)
 			{
 				var id = parameterSetList[0].Id;

@@ -55,6 +55,15 @@ namespace ScenarioParser.Tests
             // The other sets keep their values.
             Assert.True(parser.ConvertToRuby(output, Path.Combine(dir, "files1"), false, TestData.Set1, out ruby));
             Assert.Contains("component0['tolerance'] = '0.01'\n", ruby);
+
+            // A set whose name one language lacks is copied too.
+            var unnamedInEnglish = File.ReadAllText(TestData.Path("scenario_v3.json")).Replace(", \"" + TestData.Set2 + "_display_name\": \"Fine\"", "");
+            using (var editor = new EsaScenarioEditor(TestData.Esa(dir, unnamedInEnglish)))
+            {
+                Assert.Equal(0, editor.CopyScenarioParameterSet(TestData.Set2, out copiedSetId));
+                Assert.Equal(0, editor.GetScenarioParameterSetList("ja", out IList<ScenarioParameterSet> sets));
+                Assert.Equal("精密_Copy", sets.Last().DisplayName);
+            }
         }
 
         [Fact]

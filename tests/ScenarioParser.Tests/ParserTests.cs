@@ -33,6 +33,11 @@ namespace ScenarioParser.Tests
             Assert.Equal(new[] { TestData.Set1, TestData.Set2 }, sets.Select(set => set.Id));
             Assert.Equal(new[] { "標準", "精密" }, sets.Select(set => set.DisplayName));
 
+            // A set without a display name is listed with an empty one.
+            var unnamed = File.ReadAllText(TestData.Path("scenario_v3.json")).Replace(", \"display_name\": { \"uid_ref\": \"" + TestData.Set2 + "_display_name\", \"uid_type\": \"i18n\" }", "");
+            Assert.True(Parser.GetScenarioParameterSetList(TestData.Esa(dir, unnamed), "ja", out sets));
+            Assert.Equal(new[] { "標準", "" }, sets.Select(set => set.DisplayName));
+
             Assert.True(Parser.GetScenarioParameterSetList(TestData.Ruby(dir, TestData.RubyText), "en", out sets));
             Assert.Empty(sets);
         }

@@ -58,7 +58,7 @@ namespace ScenarioParser
                 foreach (DefinitionV3.Parameter_sets parameterSet in Definition.Parameter_sets)
                 {
                     string displayName;
-                    if (!ResolveUidRef(parameterSet.Display_name.Uid_type, parameterSet.Display_name.Uid_ref, cultureName, out displayName))
+                    if (parameterSet.Display_name == null || !ResolveUidRef(parameterSet.Display_name.Uid_type, parameterSet.Display_name.Uid_ref, cultureName, out displayName))
                     {
                         displayName = "";
                     }

@@ -48,9 +48,9 @@ namespace ScenarioParser
             // パラメータセット参照
             var paramSet = definition.Parameter_sets.First(x => x.Id == paramSetId);
 
-            if (paramSet.Display_name.Uid_type != I18nUidType)
+            if (paramSet.Display_name?.Uid_type != I18nUidType)
             {
-                System.Console.Error.WriteLine("Unsupported uid_type: " + paramSet.Display_name.Uid_type);
+                System.Console.Error.WriteLine("Unsupported uid_type: " + paramSet.Display_name?.Uid_type);
                 return false;
             }
 
@@ -63,7 +63,7 @@ namespace ScenarioParser
 
             // 置換処理
             var uidRef = paramSet.Display_name.Uid_ref;
-            if (i18nDict[uidRef] == null)
+            if (!i18nDict.ContainsKey(uidRef) || i18nDict[uidRef] == null)
             {
                 return false;
             }
@@ -104,7 +104,8 @@ namespace ScenarioParser
             var i18nDicts = new List<IDictionary<string, object>> { definition.I18n.Ja, definition.I18n.En };
             foreach (var i18nDict in i18nDicts)
             {
-                var srcI18nValue = i18nDict[GetI18nRefKey(srcParamSet.Id)];
+                object srcI18nValue;
+                i18nDict.TryGetValue(GetI18nRefKey(srcParamSet.Id), out srcI18nValue);
                 i18nDict[GetI18nRefKey(newGuid)] = srcI18nValue?.ToString() + "_Copy";
             }
 
