@@ -20,9 +20,9 @@ namespace ScenarioParser.Tests
             Assert.False(parser.IsParameterExists("converter", "level"));
 
             Assert.True(parser.GetMandatory("converter", "tolerance", out bool mandatory) && mandatory);
-            Assert.True(parser.GetMandatory("converter", "level", out mandatory) && !mandatory);
+            Assert.False(parser.GetMandatory("converter", "level", out mandatory));
             Assert.True(parser.GetSubProcessMandatory("converter", "Heal", "gap", out mandatory) && mandatory);
-            Assert.True(parser.GetSubProcessMandatory("converter", "Heal", "other", out mandatory) && !mandatory);
+            Assert.False(parser.GetSubProcessMandatory("converter", "Heal", "other", out mandatory));
 
             Assert.True(parser.GetOutputKey("checker", out string outputKey));
             Assert.Equal("report", outputKey);

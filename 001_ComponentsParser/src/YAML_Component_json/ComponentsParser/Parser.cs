@@ -107,7 +107,7 @@ namespace ComponentsParser
             if (paramDef != null)
                 isMandatory = paramDef.Is_mandatory;
 
-            return true;
+            return paramDef != null;
         }
 
         // サブプロセス内のパラメーターが必須か？
@@ -122,7 +122,7 @@ namespace ComponentsParser
             if (paramDef != null)
                 isMandatory = paramDef.Is_mandatory;
 
-            return true;
+            return paramDef != null;
         }
 
         // コンポーネント出力キー
