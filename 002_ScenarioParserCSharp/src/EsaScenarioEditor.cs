@@ -42,7 +42,7 @@ namespace ScenarioParser
 			// (該当しなければ、前に開いたエディタの namespace id を引き継がないように既定値に戻す)
 			IList<ScenarioParameterSet> parameterSetList;
 			NamespaceForCreatingGuid = Guid.Empty;
-			if (GeneratedUuidVersion == UuidVersion.Version5 && GetScenarioParameterSetList("en", out parameterSetList) == 0 && parameterSetList.Count > 0)
+			if (GeneratedUuidVersion == UuidVersion.Version5 && GetScenarioParameterSetList("en", out parameterSetList) == (int)Error.ErrorType.Success && parameterSetList.Count > 0)
 			{
 				var id = parameterSetList[0].Id;
 				NamespaceForCreatingGuid = new Guid(id);
@@ -174,17 +174,17 @@ namespace ScenarioParser
 			displayName = null;
 			if (ScenarioDefinition == null)
 			{
-				return 200;
+				return (int)Error.ErrorType.LoadError;
 			}
 
 			var name = ScenarioDefinition.GetDisplayName(locale);
 			if (name == null)
 			{
-				return 100;
+				return (int)Error.ErrorType.InvalidArgument;
 			}
 
 			displayName = name;
-			return 0;
+			return (int)Error.ErrorType.Success;
 		}
 
 		/// <summary>
@@ -203,16 +203,16 @@ namespace ScenarioParser
 
 			try
 			{
-				return ScenarioDefinition.UpdateScenarioDisplayName(locale, name) ? 0 : 100;
+				return ScenarioDefinition.UpdateScenarioDisplayName(locale, name) ? (int)Error.ErrorType.Success : (int)Error.ErrorType.InvalidArgument;
 			}
 			catch (Exception ex)
 			{
 				Console.Error.WriteLine(ex.ToString());
 				if (ex is NotImplementedException)
 				{
-					return 400;
+					return (int)Error.ErrorType.Unsupported;
 				}
-				return 100;
+				return (int)Error.ErrorType.InvalidArgument;
 			}
 		}
 
@@ -228,22 +228,22 @@ namespace ScenarioParser
 
 			if (ScenarioDefinition == null)
 			{
-				return 200;
+				return (int)Error.ErrorType.LoadError;
 			}
 
 			try
 			{
 				paramSetList = ScenarioDefinition.GetParameterSetList(locale);
-				return paramSetList == null ? 100 : 0;
+				return paramSetList == null ? (int)Error.ErrorType.InvalidArgument : (int)Error.ErrorType.Success;
 			}
 			catch (Exception ex)
 			{
 				Console.Error.WriteLine(ex.ToString());
 				if (ex is NotImplementedException)
 				{
-					return 400;
+					return (int)Error.ErrorType.Unsupported;
 				}
-				return 100;
+				return (int)Error.ErrorType.InvalidArgument;
 			}
 		}
 
@@ -264,16 +264,16 @@ namespace ScenarioParser
 
 			try
 			{
-				return ScenarioDefinition.UpdateScenarioParameterSetName(parameterSetId, locale, name) ? 0 : 100;
+				return ScenarioDefinition.UpdateScenarioParameterSetName(parameterSetId, locale, name) ? (int)Error.ErrorType.Success : (int)Error.ErrorType.InvalidArgument;
 			}
 			catch (Exception ex)
 			{
 				Console.Error.WriteLine(ex.ToString());
 				if (ex is NotImplementedException)
 				{
-					return 400;
+					return (int)Error.ErrorType.Unsupported;
 				}
-				return 100;
+				return (int)Error.ErrorType.InvalidArgument;
 			}
 		}
 
@@ -297,16 +297,16 @@ namespace ScenarioParser
 			try
 			{
 				addedParamSetId = ScenarioDefinition.CopyScenarioParameterSet(srcParamSetId);
-				return string.IsNullOrEmpty(addedParamSetId) ? 100 : 0;
+				return string.IsNullOrEmpty(addedParamSetId) ? (int)Error.ErrorType.InvalidArgument : (int)Error.ErrorType.Success;
 			}
 			catch (Exception ex)
 			{
 				Console.Error.WriteLine(ex.ToString());
 				if (ex is NotImplementedException)
 				{
-					return 400;
+					return (int)Error.ErrorType.Unsupported;
 				}
-				return 100;
+				return (int)Error.ErrorType.InvalidArgument;
 			}
 		}
 
@@ -328,16 +328,16 @@ namespace ScenarioParser
 
 			try
 			{
-				return ScenarioDefinition.UpdateComponentInstanceParameterValue(paramSetId, componentName, parameterKey, value) ? 0 : 100;
+				return ScenarioDefinition.UpdateComponentInstanceParameterValue(paramSetId, componentName, parameterKey, value) ? (int)Error.ErrorType.Success : (int)Error.ErrorType.InvalidArgument;
 			}
 			catch (Exception ex)
 			{
 				Console.Error.WriteLine(ex.ToString());
 				if (ex is NotImplementedException)
 				{
-					return 400;
+					return (int)Error.ErrorType.Unsupported;
 				}
-				return 100;
+				return (int)Error.ErrorType.InvalidArgument;
 			}
 		}
 
@@ -360,7 +360,7 @@ namespace ScenarioParser
 
 			if (valueType != "folder")
 			{
-				return 400;
+				return (int)Error.ErrorType.Unsupported;
 			}
 
 			// ファイル群を ESA のディレクトリに配置する
@@ -379,16 +379,16 @@ namespace ScenarioParser
 				}
 
 				var values = fileRefIdList.Select(refId => (refId, "internal_files")).ToArray();
-				return ScenarioDefinition.UpdateComponentInstanceParameterValueEx(paramSetId, componentName, parameterKey, valueType, values) ? 0 : 100;
+				return ScenarioDefinition.UpdateComponentInstanceParameterValueEx(paramSetId, componentName, parameterKey, valueType, values) ? (int)Error.ErrorType.Success : (int)Error.ErrorType.InvalidArgument;
 			}
 			catch (Exception ex)
 			{
 				Console.Error.WriteLine(ex.ToString());
 				if (ex is NotImplementedException)
 				{
-					return 400;
+					return (int)Error.ErrorType.Unsupported;
 				}
-				return 100;
+				return (int)Error.ErrorType.InvalidArgument;
 			}
 		}
 
@@ -402,13 +402,13 @@ namespace ScenarioParser
 			// オブジェクトの更新と出力
 			if (ScenarioDefinition == null)
 			{
-				return 102;
+				return (int)Error.ErrorType.DefinitionDoesNotExists;
 			}
 
 			if (!Directory.Exists(WorkDir))
 			{
 				// WorkDir が設定されていない場合はファイル内容の取得は失敗しているので出力できない
-				return 300;
+				return (int)Error.ErrorType.FailedToUnzip;
 			}
 
 			// 内容をファイルに出力する
@@ -427,10 +427,10 @@ namespace ScenarioParser
 			catch (Exception ex)
 			{
 				Console.Error.WriteLine(ex.ToString());
-				return 400;
+				return (int)Error.ErrorType.Unsupported;
 			}
 
-			return 0;
+			return (int)Error.ErrorType.Success;
 		}
 	}
 }
