@@ -109,8 +109,8 @@ namespace ScenarioParser
                     foreach (var parameter in instance.Parameters)
                     {
                         var extractDirectoryName = instance.Name + parameter.Key;
-                        var extractDirectoryParameter = ConvertToComponentParameter(parameter, groupId, culture, fileLocationBaseDir, extractDirectoryName);
-                        componentInstance.ComponentParameters.Add(extractDirectoryParameter);
+                        var componentParameter = ConvertToComponentParameter(parameter, groupId, culture, fileLocationBaseDir, extractDirectoryName);
+                        componentInstance.ComponentParameters.Add(componentParameter);
                     }
                 }
 
@@ -135,8 +135,8 @@ namespace ScenarioParser
                             {
                                 var extractDirectoryName = instance.Name + internalInstance.Name + parameter.Key;
 
-                                var extractDirectoryParameter = ConvertToComponentParameter(parameter, groupId, culture, fileLocationBaseDir, extractDirectoryName);
-                                internalComponentInstance.ComponentParameters.Add(extractDirectoryParameter);
+                                var componentParameter = ConvertToComponentParameter(parameter, groupId, culture, fileLocationBaseDir, extractDirectoryName);
+                                internalComponentInstance.ComponentParameters.Add(componentParameter);
                             }
                         }
                         componentInstance.InternalComponentInstances.Add(internalComponentInstance);
@@ -158,8 +158,8 @@ namespace ScenarioParser
                             {
                                 var extractDirectoryName = instance.Name + subInstance.Name + parameter.Key;
 
-                                var extractDirectoryParameter = ConvertToComponentParameter(parameter, groupId, culture, fileLocationBaseDir, extractDirectoryName);
-                                subComponentInstance.ComponentParameters.Add(extractDirectoryParameter);
+                                var componentParameter = ConvertToComponentParameter(parameter, groupId, culture, fileLocationBaseDir, extractDirectoryName);
+                                subComponentInstance.ComponentParameters.Add(componentParameter);
                             }
                         }
                         componentInstance.SubComponentInstances.Add(subComponentInstance);
@@ -175,23 +175,23 @@ namespace ScenarioParser
         // ファイルパスを取得する
         public override string GetInternalFilePath(string uidRef)
         {
-            var dummyFile = Definition.Internal_files?.FirstOrDefault(internalFile => internalFile.Uid == uidRef);
+            var internalFileInfo = Definition.Internal_files?.FirstOrDefault(internalFile => internalFile.Uid == uidRef);
 
-            if (dummyFile == null)
+            if (internalFileInfo == null)
             {
                 return null;
             }
-            else if (string.IsNullOrEmpty(dummyFile.Name))
+            else if (string.IsNullOrEmpty(internalFileInfo.Name))
             {
                 return null;
             }
-            else if (string.IsNullOrEmpty(dummyFile.Location))
+            else if (string.IsNullOrEmpty(internalFileInfo.Location))
             {
-                return dummyFile.Name;
+                return internalFileInfo.Name;
             }
             else
             {
-                return Path.Combine(dummyFile.Location, dummyFile.Name);
+                return Path.Combine(internalFileInfo.Location, internalFileInfo.Name);
             }
         }
 

@@ -205,9 +205,9 @@ namespace ScenarioParser
 
         private bool ConvertRubyToRuby(string rubyPath, bool needMagicCommentEncodingUtf8, out string rubyString)
         {
-            bool isConvertedIllegalValue;
-            var rubySrc = CanvasScriptParser.LoadRuby(rubyPath, out isConvertedIllegalValue);
-            var rubyScenarioWriter = new CanvasScriptWriter(needMagicCommentEncodingUtf8 && !isConvertedIllegalValue); // エンコーディング変更が発生している場合はマジックコメントは無効にする
+            bool isEncodingUtf8;
+            var rubySrc = CanvasScriptParser.LoadRuby(rubyPath, out isEncodingUtf8);
+            var rubyScenarioWriter = new CanvasScriptWriter(needMagicCommentEncodingUtf8 && !isEncodingUtf8); // UTF-8 のマジックコメントが既にある場合は付けない
             rubyString = rubyScenarioWriter.ToScenario(rubySrc);
             return true;
         }
