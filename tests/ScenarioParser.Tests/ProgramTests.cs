@@ -120,7 +120,7 @@ namespace ScenarioParser.Tests
             Assert.Equal(0, ConvertToEsa(declared, Path.Combine(dir, "declared.json")));
             Assert.Contains("\"value\":\"厳密\"", File.ReadAllText(Path.Combine(dir, "declared.json")));
 
-            // Job 4: ConvertToEsa on an .esa writes its scenario.json.
+            // ConvertToEsa on an .esa writes its scenario.json.
             Assert.Equal(0, ConvertToEsa(esa, Path.Combine(dir, "again.json")));
             Assert.Equal(File.ReadAllText(json), File.ReadAllText(Path.Combine(dir, "again.json")));
         }
